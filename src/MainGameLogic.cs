@@ -109,12 +109,13 @@ public class MainGameLogic : MonoBehaviour {
 
 			string answer = minutes + ":" + seconds;
 			text_timer.text = answer;
-			// Nothing stops this from running again each frame after time is up, so LoseGame can
-			// start several coroutines.
+			// Time is up once: this script stops here, so LoseGame starts one coroutine and the time
+			// spent is the one saved now.
 			if (timer <= 0) {
 				PlayerPrefs.SetFloat ("TimeSpentInGame", timeSpent);
 				PlayerPrefs.Save ();
 				LoseGame ();
+				enabled = false;
 			}
 		}
 
