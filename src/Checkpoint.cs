@@ -30,6 +30,7 @@ public class Checkpoint : MonoBehaviour {
 				Destroy(gameObject);
 
 			}else if(isBusCheckpoint){
+				GameObject.Find("ScriptManager").GetComponent<MainGameLogic>().BusCheckpointTriggered();
 				Destroy(gameObject);
 
 			}else if(isFinalCheckpoint){

@@ -51,7 +51,7 @@ public class touchControl : MonoBehaviour {
 								// Only the 20..21 band is clamped when going down, since each step
 								// is one degree.
 								if (transform.localEulerAngles.x > 20) {
-									if (transform.localEulerAngles.x < 21) {
+									if (transform.localEulerAngles.x <= 21) {
 										transform.localEulerAngles = new Vector3 (20, transform.localEulerAngles.y, 0);
 									}
 								}
