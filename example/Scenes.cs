@@ -108,7 +108,7 @@ public static class Scenes {
 			Label (passengers, "Title", "The passengers are out");
 			for (int c = 0; c < 3; c++) {
 				GameObject point = Make (checkpointNames[c], checkpoints, false);
-				point.transform.localPosition = new Vector3 (20 * i, 0, 100 * c);
+				point.transform.localPosition = new Vector3 (0, 0, 100 * c);
 				point.AddComponent<Collider> ();
 				Checkpoint checkpoint = point.AddComponent<Checkpoint> ();
 				checkpoint.isNormalCheckpoint = c == 0;
