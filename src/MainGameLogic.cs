@@ -104,8 +104,8 @@ public class MainGameLogic : MonoBehaviour {
 		if(PlayerPrefs.GetInt("modeSelected")!=1){
 			timer-=Time.deltaTime;
 			timeSpent += Time.deltaTime;
-			string minutes = Mathf.Abs(Mathf.Floor(timer / 60)).ToString("00");
-			string seconds = Mathf.Abs(Mathf.Floor(timer % 60)).ToString("00");
+			string minutes = Mathf.Floor(Mathf.Abs(timer) / 60).ToString("00");
+			string seconds = Mathf.Floor(Mathf.Abs(timer) % 60).ToString("00");
 
 			string answer = minutes + ":" + seconds;
 			text_timer.text = answer;

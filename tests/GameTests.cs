@@ -244,6 +244,7 @@ public class GameTests {
 		Player.Run (0.5f);
 		Assert.Equal ("03:19", TextOf ("Timer"));
 		Player.Run (199.6f);
+		Assert.Equal ("00:00", TextOf ("Timer"));
 		Player.Run (2.8f);
 		Assert.Equal (3, Application.loadedLevel);
 		Player.Run (0.3f);
