@@ -211,9 +211,8 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Object {
-		Color[] pixels;
-		public Texture2D (int width, int height) { pixels = new Color[width * height]; }
-		public void SetPixels (Color[] colors) { colors.CopyTo (pixels, 0); }
+		public Texture2D (int width, int height) { }
+		public void SetPixels (Color[] colors) { }
 		public void Apply () { }
 	}
 
@@ -340,7 +339,7 @@ namespace UnityEngine {
 					root.Kill ();
 				scenes[Application.loadedLevel] ();
 			}
-			List<MonoBehaviour> scripts = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
+			List<MonoBehaviour> scripts = Object.FindObjectsOfType<MonoBehaviour> ().ToList ();
 			foreach (MonoBehaviour s in scripts.Where (s => !s.awoken)) {
 				if (!Live (s))
 					continue;
