@@ -32,10 +32,13 @@ public class GlobalGameObject : MonoBehaviour {
 	#endregion
 
 	/// <summary>
-	/// Start runs once on the persistent instance, so these writes happen once per app launch and
-	/// replace whatever was saved before, including earlier unlocks.
+	/// Start runs once on the persistent instance. The defaults are written on the first launch
+	/// only, so later launches keep what was saved, including earlier unlocks.
 	/// </summary>
 	void Start () {
+		if(PlayerPrefs.HasKey("Level1Time")){
+			return;
+		}
 		// initial values for first game play
 		//level 1
 		PlayerPrefs.SetFloat("Level1Time",200);

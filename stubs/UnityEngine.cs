@@ -279,6 +279,7 @@ namespace UnityEngine {
 		static Dictionary<string, object> values = new Dictionary<string, object> ();
 		public static int GetInt (string key) { return values.TryGetValue (key, out object v) && v is int i ? i : 0; }
 		public static float GetFloat (string key) { return values.TryGetValue (key, out object v) && v is float f ? f : 0; }
+		public static bool HasKey (string key) { return values.ContainsKey (key); }
 		public static void SetInt (string key, int value) { values[key] = value; }
 		public static void SetFloat (string key, float value) { values[key] = value; }
 		public static void Save () { }
@@ -313,13 +314,14 @@ namespace UnityEngine {
 			public double until;
 		}
 
-		// No objects, empty PlayerPrefs, time 0.
-		public static void Launch () {
+		// No objects, empty PlayerPrefs unless kept as on disk (a launch after a quit), time 0.
+		public static void Launch (bool keepPrefs = false) {
 			foreach (GameObject root in objects.Where (g => g.transform.parent == null).ToList ())
 				root.Kill ();
 			routines.Clear ();
 			doomed.Clear ();
-			PlayerPrefs.DeleteAll ();
+			if (!keepPrefs)
+				PlayerPrefs.DeleteAll ();
 			now = 0;
 			Time.timeScale = 1;
 			Application.loadedLevel = Application.pendingLevel = 0;

@@ -78,6 +78,10 @@ public class GameTests {
 		Assert.Single (Object.FindObjectsOfType<GlobalGameObject> ());
 		Assert.Single (Object.FindObjectsOfType<MusicManager> ());
 		Assert.Single (Object.FindObjectsOfType<SoundManager> ());
+		// Quit and launch again: the saved unlock stays.
+		Player.Launch (true);
+		Load (1);
+		Assert.Equal (0, PlayerPrefs.GetInt ("Level2Locked"));
 	}
 
 	[Fact]
