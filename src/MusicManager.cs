@@ -29,6 +29,10 @@ public class MusicManager : MonoBehaviour {
 
 		// A disabled AudioSource reports not playing, so this keeps calling Play while paused.
 		if (!GetComponent<AudioSource> ().isPlaying) {
+			// A song that ended on an enabled source gives way to the next one; the first frame,
+			// with no clip yet, plays songs[currentSong].
+			if (GetComponent<AudioSource> ().enabled && GetComponent<AudioSource> ().clip)
+				currentSong++;
 			// The modulo keeps an index set in the Inspector within range; an empty songs array
 			// divides by zero.
 			currentSong = currentSong % songs.Length;

@@ -348,6 +348,10 @@ public class GameTests {
 		Assert.Equal ("Song 2", music.clip.name);
 		Click ("MusicManager", "changeMusic");
 		Assert.Equal ("Song 1", music.clip.name);
+		// The song ends.
+		music.Stop ();
+		Player.Frame ();
+		Assert.Equal ("Song 2", music.clip.name);
 		AudioSource sound = GameObject.Find ("SoundManager").GetComponent<AudioSource> ();
 		Assert.False (sound.isPlaying);
 		Click ("UIManager", "playPressed");
