@@ -140,10 +140,11 @@ public class MainGameLogic : MonoBehaviour {
 	}
 	/// <summary>
 	/// The scene loads 10 seconds later; scene 4 is the win screen and scene 5 the lose screen, by
-	/// build index.
+	/// build index. The timer stops, so time cannot run out meanwhile.
 	/// </summary>
 	public void WinGame(){
 		StartCoroutine (EndGame ());
+		enabled = false;
 		bus [busSelected].GetComponent<RCCCarControllerV2> ().KillOrStartEngine (0);
 	}
 	IEnumerator EndGame(){

@@ -218,6 +218,8 @@ public class GameTests {
 	[Fact]
 	public void FinalCheckpointStopsTheChosenBusThenPassengersThenWins () {
 		MainGameLogic logic = Drive (2, 1, 2);
+		// Five seconds left: the win still comes, not the lose screen.
+		Player.Run (195);
 		foreach (string checkpoint in new[] { "Checkpoint", "BusStop", "FinalCheckpoint" }) {
 			Player.Run (0.1f);
 			Trigger (checkpoint);
