@@ -5,15 +5,19 @@ using UnityEngine;
 /// </summary>
 public class ToggleObjectTrigger : MonoBehaviour {
 
+	int inside;
+
 	// Use this for initialization
 	void Awake () {
 		this.GetComponent<Renderer>().enabled=false;
 	}
 	
 	void OnTriggerEnter(){
+		inside++;
 		this.GetComponent<Renderer>().enabled=true;
 	}
 	void OnTriggerExit(){
-		this.GetComponent<Renderer>().enabled=false;
+		inside--;
+		this.GetComponent<Renderer>().enabled=inside>0;
 	}
 }
