@@ -7,13 +7,13 @@ public class Checkpoint : MonoBehaviour {
 
 	public GameObject passengers;
 
-	GameObject busSelected;
+	GameObject scriptManager;
 
 	// Use this for initialization
 	void Start () {
 		// Holds the ScriptManager object, whose MainGameLogic.busSelected index picks which bus is
 		// stopped.
-		busSelected = GameObject.Find("ScriptManager");
+		scriptManager = GameObject.Find("ScriptManager");
 	}
 	
 	// Update is called once per frame
@@ -37,7 +37,7 @@ public class Checkpoint : MonoBehaviour {
 				
 			// Indexes 0, 1 and 2 map to the objects named below. Any other value stops no bus but
 			// still wins the game.
-			if(busSelected.GetComponent<MainGameLogic>().busSelected==0){
+			if(scriptManager.GetComponent<MainGameLogic>().busSelected==0){
 				GameObject.Find("Model_Misc_Public_Bus").GetComponent<RCCCarControllerV2>().maxspeed=0.0f;
 				GameObject.Find("Model_Misc_Public_Bus").GetComponent<RCCCarControllerV2>().maxEngineRPM=0.0f;
 				GameObject.Find("Model_Misc_Public_Bus").GetComponent<RCCCarControllerV2>().currentGear=0;
@@ -45,13 +45,13 @@ public class Checkpoint : MonoBehaviour {
 				// kinematic 0.5 s later.
 				StartCoroutine(BusStop());
 			}
-			else if(busSelected.GetComponent<MainGameLogic>().busSelected==1){
+			else if(scriptManager.GetComponent<MainGameLogic>().busSelected==1){
 				GameObject.Find("Model_Bus").GetComponent<RCCCarControllerV2>().maxspeed=0.0f;
 				GameObject.Find("Model_Bus").GetComponent<RCCCarControllerV2>().maxEngineRPM=0.0f;
 				GameObject.Find("Model_Bus").GetComponent<RCCCarControllerV2>().currentGear=0;
 				StartCoroutine(BusStop());
 			}
-			else if(busSelected.GetComponent<MainGameLogic>().busSelected==2){
+			else if(scriptManager.GetComponent<MainGameLogic>().busSelected==2){
 				GameObject.Find("Bus").GetComponent<RCCCarControllerV2>().maxspeed=0.0f;
 				GameObject.Find("Bus").GetComponent<RCCCarControllerV2>().maxEngineRPM=0.0f;
 				GameObject.Find("Bus").GetComponent<RCCCarControllerV2>().currentGear=0;
@@ -73,13 +73,13 @@ public class Checkpoint : MonoBehaviour {
 	
 	IEnumerator BusStop() {
 		yield return new WaitForSeconds(0.5f);
-		if(busSelected.GetComponent<MainGameLogic>().busSelected==0){
+		if(scriptManager.GetComponent<MainGameLogic>().busSelected==0){
 			GameObject.Find("Model_Misc_Public_Bus").GetComponent<Rigidbody>().isKinematic=true;
 		}
-		else if(busSelected.GetComponent<MainGameLogic>().busSelected==1){
+		else if(scriptManager.GetComponent<MainGameLogic>().busSelected==1){
 			GameObject.Find("Model_Bus").GetComponent<Rigidbody>().isKinematic=true;
 		}
-		else if(busSelected.GetComponent<MainGameLogic>().busSelected==2){
+		else if(scriptManager.GetComponent<MainGameLogic>().busSelected==2){
 			GameObject.Find("Bus").GetComponent<Rigidbody>().isKinematic=true;
 		}
 	}
