@@ -24,13 +24,13 @@ public class LevelCompleted : MonoBehaviour {
 		GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpHeadingText.text="Congratulations";
 		GameObject.Find("PopupCanvas").GetComponent<PopUpManager>().popUpMessageText.text="You have unlocked level "+(levelCleared+1);
 		
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showInterstitialAd();
+		FindObjectOfType<AdsInappManager>().showInterstitialAd();
 
 	}
 
 	public void mainMenuClicked(){
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().playSound();
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showInterstitialAd();
+		FindObjectOfType<AdsInappManager>().showInterstitialAd();
 		Application.LoadLevel(1);
 	}
 	/// <summary>
@@ -53,6 +53,6 @@ public class LevelCompleted : MonoBehaviour {
 	}
 	public void moreGamesClicked(){
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().playSound();
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showMoreApps();
+		FindObjectOfType<AdsInappManager>().showMoreApps();
 	}
 }

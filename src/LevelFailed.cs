@@ -14,14 +14,14 @@ public class LevelFailed : MonoBehaviour {
 		// The stored float is rounded to a whole number, so 123.6 shows as 124.
 		timeSpentText.text="Your Time: "+Mathf.RoundToInt(PlayerPrefs.GetFloat("TimeSpentInGame"));
 
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showInterstitialAd();
+		FindObjectOfType<AdsInappManager>().showInterstitialAd();
 
 	}
 
 	public void mainMenuClicked(){
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().playSound();
 		// Leaving to the main menu shows an interstitial, but replay does not.
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showInterstitialAd();
+		FindObjectOfType<AdsInappManager>().showInterstitialAd();
 		Application.LoadLevel(1);
 	}
 	public void replayClicked(){
@@ -30,6 +30,6 @@ public class LevelFailed : MonoBehaviour {
 	}
 	public void moreGamesClicked(){	
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().playSound();
-		FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().showMoreApps();
+		FindObjectOfType<AdsInappManager>().showMoreApps();
 		}
 }

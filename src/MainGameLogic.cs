@@ -79,15 +79,15 @@ public class MainGameLogic : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("controlsSelected") == 1) {
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().useAccelerometerForSteer = false;
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().steeringWheelControl = true;
-			FindObjectOfType<AdsInappManager> ().GetComponent<AdsInappManager> ().showInterstitialAd ();
+			FindObjectOfType<AdsInappManager> ().showInterstitialAd ();
 		} else if (PlayerPrefs.GetInt ("controlsSelected") == 2) {
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().useAccelerometerForSteer = false;
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().steeringWheelControl = false;
-			FindObjectOfType<AdsInappManager> ().GetComponent<AdsInappManager> ().showInterstitialAd ();
+			FindObjectOfType<AdsInappManager> ().showInterstitialAd ();
 		} else if (PlayerPrefs.GetInt ("controlsSelected") == 3) {
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().useAccelerometerForSteer = true;
 			bus [busSelected].GetComponent<RCCCarControllerV2> ().steeringWheelControl = false;
-			FindObjectOfType<AdsInappManager> ().GetComponent<AdsInappManager> ().showInterstitialAd ();
+			FindObjectOfType<AdsInappManager> ().showInterstitialAd ();
 		}
 	}
 

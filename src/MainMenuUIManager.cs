@@ -31,7 +31,7 @@ public class MainMenuUIManager : MonoBehaviour {
 	void Update(){
 		if (mainMenu.gameObject.activeInHierarchy && Input.GetKeyDown (KeyCode.Escape)) {
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager>().displayApplicationQuitPopup ();
-			FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager> ().showInterstitialAd ();
+			FindObjectOfType<AdsInappManager>().showInterstitialAd ();
 
 		}
 	}
@@ -83,7 +83,7 @@ public class MainMenuUIManager : MonoBehaviour {
 		selectVehicle.gameObject.SetActive(true);
 		carsGameObject.SetActive (true);
 		GetComponent<SelectVehicleManager> ().enabled = true;
-		FindObjectOfType<AdsInappManager> ().GetComponent<AdsInappManager> ().showInterstitialAd ();
+		FindObjectOfType<AdsInappManager> ().showInterstitialAd ();
 	}
 	public void checkForLevelsLocking(){
 		int count = 1;
@@ -140,7 +140,7 @@ public class MainMenuUIManager : MonoBehaviour {
 		Application.LoadLevel (2);
 	}
 	public void PrivacyButtonPressed(){
-		FindObjectOfType<AdsInappManager> ().GetComponent<AdsInappManager> ().ShowPrivacyPolicy ();
+		FindObjectOfType<AdsInappManager> ().ShowPrivacyPolicy ();
 	}
 	/// <summary>
 	/// Billing products are requested each time the menu is enabled; handlers are removed in
@@ -188,7 +188,7 @@ public class MainMenuUIManager : MonoBehaviour {
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().popUpMessageText.text = "Removed Ads Successfully!";
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().DisplayPopUp ();
 
-			FindObjectOfType<AdsInappManager> ().gameObject.GetComponent<AdsInappManager> ().hideBannerAd ();
+			FindObjectOfType<AdsInappManager> ().hideBannerAd ();
 			PlayerPrefs.SetInt ("inAppPurchased",1);
 
 
@@ -205,7 +205,7 @@ public class MainMenuUIManager : MonoBehaviour {
 		{
 			PlayerPrefs.SetInt ("inAppPurchased",1);
 			PlayerPrefs.Save ();
-			FindObjectOfType<AdsInappManager> ().gameObject.GetComponent<AdsInappManager> ().hideBannerAd ();
+			FindObjectOfType<AdsInappManager> ().hideBannerAd ();
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().popUpHeadingText.text = "Success";
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().popUpMessageText.text = "Removed Ads Successfully!";
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager> ().DisplayPopUp ();
