@@ -39,7 +39,7 @@ public class MainGameLogic : MonoBehaviour {
 			if (spawn.name == ("SpawnPoint")) {
 				// Only the world position of the spawn is copied, into localPosition, so this
 				// lines up only while the bus has no offset parent.
-				bus[busSelected].transform.localPosition=new Vector3(spawn.position.x,spawn.position.y,spawn.position.z);
+				bus[busSelected].transform.localPosition=spawn.position;
 				// yAngles needs one entry per level, in level order; yAngles[0] is level 1's
 				// heading.
 				bus[busSelected].transform.rotation=Quaternion.Euler(0,yAngles [levelSelected - 1],0);
