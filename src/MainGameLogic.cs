@@ -24,7 +24,7 @@ public class MainGameLogic : MonoBehaviour {
 		// levelSelected - 1, so levels are numbered from 1.
 		busSelected=PlayerPrefs.GetInt("busSelected");
 		levelSelected=PlayerPrefs.GetInt("levelSelected");
-		bus[busSelected].gameObject.SetActive(true);
+		bus[busSelected].SetActive(true);
 		Camera.main.GetComponent<RCCCarCamera>().playerCar=bus[busSelected].transform;
 
 		// Level children must be named "Level_N" (with an underscore); if none matches,
@@ -60,9 +60,9 @@ public class MainGameLogic : MonoBehaviour {
 				}
 			}
 
-			timeContainer.gameObject.SetActive (false);
+			timeContainer.SetActive (false);
  
-			currentLevel.gameObject.SetActive (false);
+			currentLevel.SetActive (false);
 		}
 		// Reads a per-level time limit in seconds; a missing key gives 0, which ends the game on
 		// the first Update outside mode 1.
@@ -126,7 +126,7 @@ public class MainGameLogic : MonoBehaviour {
 	/// </summary>
 	public void BusCheckpointTriggered(){
 		bus [busSelected].GetComponent<RCCCarControllerV2> ().KillOrStartEngine (0);
-		passengerMessageBox.gameObject.SetActive (true);
+		passengerMessageBox.SetActive (true);
 		StartCoroutine (displayMessage ());
 
 
@@ -135,7 +135,7 @@ public class MainGameLogic : MonoBehaviour {
 
 	IEnumerator displayMessage(){
 		yield return new WaitForSeconds (3);
-		passengerMessageBox.gameObject.SetActive (false);
+		passengerMessageBox.SetActive (false);
 		bus [busSelected].GetComponent<RCCCarControllerV2> ().KillOrStartEngine (1);
 	}
 	/// <summary>

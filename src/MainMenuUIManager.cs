@@ -19,7 +19,7 @@ public class MainMenuUIManager : MonoBehaviour {
 	GUIStyle				currentStyle					=	null;
 	// Use this for initialization
 	void Start () {
-		mainMenu.gameObject.SetActive(true);
+		mainMenu.SetActive(true);
 		for (int i = 1; i < 16; i++) {
 			
 			 Debug.Log (PlayerPrefs.GetInt ("Level" + i + "Locked"));
@@ -29,7 +29,7 @@ public class MainMenuUIManager : MonoBehaviour {
 
 	}
 	void Update(){
-		if (mainMenu.gameObject.activeInHierarchy && Input.GetKeyDown (KeyCode.Escape)) {
+		if (mainMenu.activeInHierarchy && Input.GetKeyDown (KeyCode.Escape)) {
 			GameObject.Find ("PopupCanvas").GetComponent<PopUpManager>().displayApplicationQuitPopup ();
 			FindObjectOfType<AdsInappManager>().showInterstitialAd ();
 
@@ -37,8 +37,8 @@ public class MainMenuUIManager : MonoBehaviour {
 	}
 	public void playPressed(){
 		GameObject.Find ("SoundManager").GetComponent<SoundManager>().playSound();
-		mainMenu.gameObject.SetActive (false);
-		selectVehicle.gameObject.SetActive(true);
+		mainMenu.SetActive (false);
+		selectVehicle.SetActive(true);
 		GetComponent<SelectVehicleManager> ().enabled = true;
 		// Presses "previous" four times, presumably to show the first vehicle.
 		for (int i = 0; i <= 3; i++) {
@@ -66,21 +66,21 @@ public class MainMenuUIManager : MonoBehaviour {
 		PlayerPrefs.Save ();
 		// Only mode 2 offers level selection; other modes always play level 1.
 		if (modeNumber == 2) {
-			selectMode.gameObject.SetActive (false);
-			selectLevel.gameObject.SetActive (true);
+			selectMode.SetActive (false);
+			selectLevel.SetActive (true);
 			checkForLevelsLocking ();
 		} else {
 			PlayerPrefs.SetInt ("levelSelected",1);
 			PlayerPrefs.Save ();
-			selectMode.gameObject.SetActive (false);
-			selectControls.gameObject.SetActive (true);
+			selectMode.SetActive (false);
+			selectControls.SetActive (true);
 		}
 	}
 	public void modeBackButtonPressed()
 	{
 		GameObject.Find ("SoundManager").GetComponent<SoundManager>().playSound();
-		selectMode.gameObject.SetActive (false);
-		selectVehicle.gameObject.SetActive(true);
+		selectMode.SetActive (false);
+		selectVehicle.SetActive(true);
 		carsGameObject.SetActive (true);
 		GetComponent<SelectVehicleManager> ().enabled = true;
 		FindObjectOfType<AdsInappManager> ().showInterstitialAd ();
@@ -115,23 +115,23 @@ public class MainMenuUIManager : MonoBehaviour {
 			
 			PlayerPrefs.SetInt ("levelSelected", levelNumber);
 			PlayerPrefs.Save ();
-			selectLevel.gameObject.SetActive (false);
-			selectControls.gameObject.SetActive (true);
+			selectLevel.SetActive (false);
+			selectControls.SetActive (true);
 
 		}
 	}
 	public void levelBackPressed(){
 		GameObject.Find ("SoundManager").GetComponent<SoundManager>().playSound();
-		selectLevel.gameObject.SetActive (false);
-		selectMode.gameObject.SetActive (true);
+		selectLevel.SetActive (false);
+		selectMode.SetActive (true);
 	}
 	public void controlBackButtonPressed(){
 		if (PlayerPrefs.GetInt ("modeSelected") == 2) {
-			selectControls.gameObject.SetActive (false);
-			selectLevel.gameObject.SetActive (true);
+			selectControls.SetActive (false);
+			selectLevel.SetActive (true);
 		} else {
-			selectControls.gameObject.SetActive (false);
-			selectMode.gameObject.SetActive (true);
+			selectControls.SetActive (false);
+			selectMode.SetActive (true);
 		}
 	}
 	public void controlSelected(int num){

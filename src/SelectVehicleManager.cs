@@ -30,8 +30,8 @@ public class SelectVehicleManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("busSelected", currentVehicle);
 		PlayerPrefs.Save ();
 		MainMenuUIManager menu = GetComponent<MainMenuUIManager> ();
-		menu.selectVehicle.gameObject.SetActive (false);
-		menu.selectMode.gameObject.SetActive (true);
+		menu.selectVehicle.SetActive (false);
+		menu.selectMode.SetActive (true);
 		menu.carsGameObject.SetActive (false);
 		enabled = false;
 	}
