@@ -43,7 +43,6 @@ namespace UnityEngine {
 			transform = AddComponent<Transform> ();
 			Player.objects.Add (this);
 		}
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive (bool value) { active = value; }
